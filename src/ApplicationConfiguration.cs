@@ -6,8 +6,10 @@ namespace PublicIpAddressC_
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+#if NET
             // Set before any window is created, so the form scales with system DPI.
             Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
         }
     }
 }

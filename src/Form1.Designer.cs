@@ -73,6 +73,7 @@ namespace PublicIpAddressC_
             AutoScaleDimensions = new SizeF(7F, 15F);
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(572, 232);
+            Font = new Font("Segoe UI", 9F);
             Controls.Add(BtnClose);
             Controls.Add(btnSave);
             Controls.Add(richTextBox1);
