@@ -20,6 +20,7 @@ namespace PublicIpAddressC_
         private static readonly string URL_Link = Registry.CurrentUser.OpenSubKey("SOFTWARE")?.OpenSubKey("POSAPP")?.GetValue("Url_Link")?.ToString() ?? string.Empty;
         private static readonly string LogPath = Registry.CurrentUser.OpenSubKey("SOFTWARE")?.OpenSubKey("POSAPP")?.GetValue("LogPath")?.ToString() ?? string.Empty;
         private static readonly string PortNo = Registry.CurrentUser.OpenSubKey("SOFTWARE")?.OpenSubKey("POSAPP")?.GetValue("PortNo")?.ToString() ?? string.Empty;
+        private static readonly string CheckIpUrl = Registry.CurrentUser.OpenSubKey("SOFTWARE")?.OpenSubKey("POSAPP")?.GetValue("CheckIpUrl")?.ToString() ?? "https://checkip.amazonaws.com";
         private static readonly string phpServerUrl = URL_Link;
         /// <summary>
         /// URL_Link is used as is, so it must end with a slash for this path to join correctly.
@@ -142,7 +143,7 @@ namespace PublicIpAddressC_
         private static async Task<string> GetPublicIPAsync()
         {
             using HttpClient client = new HttpClient();
-            return await client.GetStringAsync("https://checkip.amazonaws.com");
+            return await client.GetStringAsync(CheckIpUrl);
         }
 
         private static async Task<string> UpdateServerAsync(string intranetIP, string publicIP)
