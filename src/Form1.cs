@@ -26,6 +26,7 @@ namespace PublicIpAddressC_
         /// URL_Link is used as is, so it must end with a slash for this path to join correctly.
         /// </summary>
         private static readonly string finalurl = phpServerUrl + "sam/controller/getfunctionmgmt.php?";
+        private bool _checking;
 
 
         public Form1()
@@ -52,8 +53,8 @@ namespace PublicIpAddressC_
                 System.IO.Directory.CreateDirectory(folderPath);
                 System.IO.File.WriteAllText(filePath, richTextBox1.Text, System.Text.Encoding.UTF8);
                 MessageBox.Show($"Log saved to: {filePath}", "Save Log", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                // Restarts polling even if the timer was already running.
-                timer1.Start();
+                // Restarts polling, unless a tick's check is still running: that tick restarts it.
+                if (!_checking) timer1.Start();
             }
             catch (Exception ex)
             {
@@ -76,7 +77,9 @@ namespace PublicIpAddressC_
             // before this one finishes.
             timer1.Stop(); // Stop the timer to prevent multiple concurrent executions
 
+            _checking = true;
             await CheckAndUpdateIPs();
+            _checking = false;
 
             timer1.Start(); // Restart the timer
         }

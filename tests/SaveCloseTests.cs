@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using PublicIpAddressC_;
 using Xunit;
 
@@ -43,6 +45,31 @@ public class SaveCloseTests
         finally
         {
             Directory.Delete(logFile);
+        }
+    }
+
+    [Fact]
+    public void SaveDuringATicksCheckStartsNoSecondCheck()
+    {
+        // An address service that takes each request and never answers keeps every check waiting.
+        var silent = new TcpListener(IPAddress.Loopback, PosApp.CheckIpPort);
+        silent.Start();
+        var requests = new List<TcpClient>();
+        Func<int> count = () => { while (silent.Pending()) requests.Add(silent.AcceptTcpClient()); return requests.Count; };
+        try
+        {
+            using Form1 form = PosApp.Open();
+            PosApp.PumpUntil(() => count() == 2); // the load's check and the first tick's
+
+            PosApp.ClickAndAnswer(form, "btnSave");
+            DateTime nextTick = DateTime.Now.AddSeconds(7);
+            PosApp.PumpUntil(() => count() > 2 || DateTime.Now > nextTick);
+            Assert.Equal(2, count());
+        }
+        finally
+        {
+            requests.ForEach(request => request.Close());
+            silent.Stop();
         }
     }
 }
