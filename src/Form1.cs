@@ -21,11 +21,10 @@ namespace PublicIpAddressC_
         private static readonly string LogPath = Registry.CurrentUser.OpenSubKey("SOFTWARE")?.OpenSubKey("POSAPP")?.GetValue("LogPath")?.ToString() ?? string.Empty;
         private static readonly string PortNo = Registry.CurrentUser.OpenSubKey("SOFTWARE")?.OpenSubKey("POSAPP")?.GetValue("PortNo")?.ToString() ?? string.Empty;
         private static readonly string CheckIpUrl = Registry.CurrentUser.OpenSubKey("SOFTWARE")?.OpenSubKey("POSAPP")?.GetValue("CheckIpUrl")?.ToString() ?? "https://checkip.amazonaws.com";
-        private static readonly string phpServerUrl = URL_Link;
         /// <summary>
         /// URL_Link is used as is, so it must end with a slash for this path to join correctly.
         /// </summary>
-        private static readonly string finalurl = phpServerUrl + "sam/controller/getfunctionmgmt.php?";
+        private static readonly string finalurl = URL_Link + "sam/controller/getfunctionmgmt.php?";
         private bool _checking;
 
 
